@@ -110,8 +110,8 @@ public class newMove : MonoBehaviour
             {
                 if (Convert.ToDouble(newLeader.maxscore) == Convert.ToDouble(newLeader.curscore))
                 {
+                    saved = newLeader.save;
                     newLeader.save = true;
-                    saved = true;
                 }
             }
             else
