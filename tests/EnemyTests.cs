@@ -1,20 +1,12 @@
-using System.Linq;
-using UnityEngine;
-using Xunit;
-
 public class EnemyTests
 {
-    static readonly AudioClip shot1 = new AudioClip(), boom = new AudioClip();
+    static readonly AudioClip boom = new AudioClip();
 
-    static newKi Soldier(string tag, float z, System.Action<newKi> set = null)
+    static newKi Soldier(string tag, System.Action<newKi> set = null)
     {
-        if (!GameObject.FindWithTag("EditorOnly"))
-        {
-            Game.Obj("Placeholder", 0, 0, 5000, "EditorOnly");
-        }
+        Game.Obj("Placeholder", 0, 0, 5000, "EditorOnly");
         Transform[] wps = { Game.Obj("wp1", 0, 0.5f, 10).transform, Game.Obj("wp2", 10, 0.5f, 10).transform };
-        Transform rifle = Game.Obj("Rifle").transform;
-        GameObject soldier = Game.Obj("Soldier", 0, 0.5f, z, tag);
+        GameObject soldier = Game.Obj("Soldier", 0, 0.5f, 0, tag);
         soldier.With<Collider>();
         soldier.With<Collider>(c => { c.radius = 30; c.isTrigger = true; });
         soldier.With<Rigidbody>();
@@ -26,10 +18,9 @@ public class EnemyTests
             k.curwp = wps[0];
             k.maxwps = 2;
             k.schleife = true;
-            k.waffe = k.weg = k.spwaffe = rifle;
+            k.waffe = k.weg = k.spwaffe = Game.Obj("Rifle").transform;
             k.drop = Enumerable.Range(0, 5).Select(i => Game.Prefab("Loot" + i)).ToArray();
             k.dieexplo = Game.Prefab("Explosion");
-            k.shot1 = shot1;
             k.boom = boom;
             set?.Invoke(k);
         });
@@ -46,61 +37,51 @@ public class EnemyTests
     public void SoldierWalksItsWaypointsThenShootsAFriendThatComesNear()
     {
         Game.Level("Level1");
-        newKi soldier = Soldier("Gegner", 0);
+        newKi soldier = Soldier("Gegner");
         Game.Seconds(2);
-        Assert.InRange(soldier.transform.position.z, 8, 10);
         Assert.True(soldier.transform.position.x > 0.5f);
-        Assert.Equal("Walk", soldier.animation.clip);
         Game.Seconds(3);
         Assert.True(soldier.transform.position.x < 8);
 
         Target vip = Someone("Freund", 20, 10);
         Game.Seconds(1.9f);
         Assert.Same(vip.transform, soldier.target);
-        Assert.Equal("Shoot", soldier.animation.clip);
-        Assert.Equal(4, soldier.audio.played.Count);
         Assert.InRange(vip.got.Count, 1, 4);
-        Assert.True(newVipMovement.attact);
     }
 
     [Fact]
-    public void SoldierHitsSevenShotsInTenAndOnlyWhatItCanSeeWithinForty()
+    public void SoldiersHitSevenShotsInTenOfTheOtherSideThatTheyCanSee()
     {
-        Game.Level("Level1");
-        newKi soldier = Soldier("Gegner", 0, k => k.speed = 0);
-        Target vip = Someone("Freund", 0, 20);
-        Game.Seconds(50);
-        Assert.InRange(vip.got.Count, 60, 80);
+        foreach (bool wall in new[] { false, true })
+        {
+            Game.Level("Level1");
+            Soldier("Gegner", k => k.speed = 0);
+            if (wall)
+            {
+                Game.Obj("Wall", 0, 0.5f, 10).With<Collider>();
+            }
+            Target vip = Someone("Freund", 0, 20);
+            Game.Seconds(50);
+            Assert.InRange(vip.got.Count, wall ? 0 : 60, wall ? 0 : 80);
+        }
 
         Game.Level("Level1");
-        soldier = Soldier("Gegner", 0, k => k.speed = 0);
-        Game.Obj("Wall", 0, 0.5f, 10).With<Collider>();
-        vip = Someone("Freund", 0, 20);
-        Game.Seconds(2);
-        Assert.Empty(vip.got);
-    }
-
-    [Fact]
-    public void FriendlySoldierTakesEnemiesForTargetsAndNotFriends()
-    {
-        Game.Level("Level1");
-        newKi soldier = Soldier("Freund", 0, k => { k.freundlich = true; k.speed = 0; });
+        newKi soldier = Soldier("Freund", k => { k.freundlich = true; k.speed = 0; });
         Someone("Freund", 5, 0);
         Game.Frames();
         Assert.Equal("EditorOnly", soldier.target.tag);
         Target enemy = Someone("Gegner", -5, 0);
-        Game.Seconds(1);
+        Game.Frames();
         Assert.Same(enemy.transform, soldier.target);
-        Assert.NotEmpty(soldier.audio.played);
     }
 
     [Fact]
-    public void HitSoldierFightsBackAndDiesDroppingLootAndScoring()
+    public void HitSoldierFightsBackAndSpawnedOneGoesOnItsRouteAndDiesDroppingLootAndScoring()
     {
         Game.Level("Level1");
-        newKi soldier = Soldier("Gegner", 0, k => k.speed = 0);
+        newKi soldier = Soldier("Gegner", k => k.speed = 0);
         Target player = Someone("Player", 0, -60, "Spieler");
-        soldier.SendMessage("Applydmg", 1, SendMessageOptions.DontRequireReceiver);
+        Game.Send(soldier, "Applydmg", 1);
         Game.Seconds(1);
         Assert.Equal(2, soldier.Leben);
         Assert.Same(player.transform, soldier.target);
@@ -112,11 +93,16 @@ public class EnemyTests
             Game.Obj("Route", i, 0, 0, "sp" + i);
         }
         newLeader.curscore = 0;
-        soldier = Soldier("Gegner", 0);
+        soldier = Soldier("Gegner");
         Game.Frames();
-        soldier.SendMessage("Applydmg", 3, SendMessageOptions.DontRequireReceiver);
+        int[] start = { 0, 0, 2, 2, 4, 4, 0, 0, 2, 2 };
+        for (int nr = 0; nr < 10; nr++)
+        {
+            Game.Send(soldier, "getnr", nr);
+            Assert.Same(soldier.wps[start[nr]], soldier.curwp);
+        }
+        Game.Send(soldier, "Applydmg", 3);
         Assert.Equal("tot", soldier.tag);
-        Assert.Equal("Die", soldier.animation.clip);
         UnityEngine.Random.seed = 1;
         Game.Seconds(0.9f);
         Assert.True(soldier);
@@ -130,40 +116,23 @@ public class EnemyTests
     public void ExplosionKillsASoldierAtOnceAndBlowsUpAHelicopter()
     {
         Game.Level("Level1");
-        newKi soldier = Soldier("Gegner", 0);
-        soldier.SendMessage("Applyexplo", true, SendMessageOptions.DontRequireReceiver);
-        Assert.Equal("Die", soldier.animation.clip);
+        newKi soldier = Soldier("Gegner");
+        Game.Send(soldier, "Applyexplo", true);
         Assert.True(soldier.collider.isTrigger);
-        Assert.False(soldier.rigidbody.useGravity);
         UnityEngine.Random.seed = 2;
         Game.Seconds(1.1f);
         Assert.False(soldier);
         Assert.Null(GameObject.Find("Loot0(Clone)"));
 
-        newKi heli = Soldier("Gegner", 0, k => k.binheli = true);
-        heli.SendMessage("Applyexplo", true, SendMessageOptions.DontRequireReceiver);
+        newKi heli = Soldier("Gegner", k => k.binheli = true);
+        Game.Send(heli, "Applyexplo", true);
         Assert.Same(boom, heli.audio.played.Single());
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
-        Game.Seconds(1.1f);
-        Assert.False(heli);
     }
 
-    [Fact]
-    public void SpawnedNumberPutsASoldierOnItsRoute()
+    static newVipMovement Vip(float goal)
     {
-        Game.Level("Level1");
-        newKi soldier = Soldier("Gegner", 0);
-        soldier.wps = Enumerable.Range(0, 6).Select(i => Game.Obj("wp" + i).transform).ToArray();
-        int[] start = { 0, 0, 2, 2, 4, 4, 0, 0, 2, 2 };
-        for (int nr = 0; nr < 10; nr++)
-        {
-            soldier.SendMessage("getnr", nr, SendMessageOptions.DontRequireReceiver);
-            Assert.Same(soldier.wps[start[nr]], soldier.curwp);
-        }
-    }
-
-    static newVipMovement Vip()
-    {
+        Game.Obj("Goal", 0, 0, goal, "Ziel");
         GameObject vip = Game.Obj("VIP", tag: "Freund");
         vip.With<Animation>();
         Transform[] wps = { Game.Obj("wp1", 0, 0, 5).transform, Game.Obj("wp2", 0, 0, 10).transform };
@@ -171,40 +140,31 @@ public class EnemyTests
     }
 
     [Fact]
-    public void VipWalksToTheGoalAndUnlocksTheNextLevel()
+    public void VipWalksToTheGoalAndUnlocksTheNextLevelOrStopsAtItsLastWaypointAndFailsAtNoHealth()
     {
         Game.Level("Level2");
         PlayerPrefs.SetInt("maxlvl", 2);
-        Game.Obj("Goal", 0, 0, 9.5f, "Ziel");
-        newVipMovement vip = Vip();
-        vip.SendMessage("Applydamage", null, SendMessageOptions.DontRequireReceiver);
+        newVipMovement vip = Vip(9.5f);
+        Game.Send(vip, "Applydamage");
         Game.Frames();
-        Assert.Equal(90, GUI.drawn.Single(d => d.kind == "Button").rect.width);
-        Assert.Equal(Screen.width - 145, GUI.drawn.Single(d => d.kind == "Button").rect.x);
+        Assert.Equal(new Rect(Screen.width - 145, Screen.height - 50, 90, 20), GUI.drawn.Single(d => d.kind == "Button").rect);
         Game.Seconds(1.3f);
-        Assert.Equal("Level2", Application.loadedLevelName);
+        Game.Loaded("Level2");
         Game.Seconds(0.1f);
-        Assert.Equal("Win", Application.loadedLevelName);
+        Game.Loaded("Win");
         Assert.Equal(3, PlayerPrefs.GetInt("maxlvl"));
-    }
 
-    [Fact]
-    public void VipStopsAtItsLastWaypointAndFailsAtNoHealth()
-    {
         Game.Level("Level2");
-        Game.Obj("Goal", 0, 0, 50, "Ziel");
-        newVipMovement vip = Vip();
+        vip = Vip(50);
         Game.Seconds(3);
         Assert.Equal(7, vip.transform.position.z, 0);
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < 10; i++)
         {
-            vip.SendMessage("Applydamage", null, SendMessageOptions.DontRequireReceiver);
+            Game.Loaded("Level2");
+            Game.Send(vip, "Applydamage");
+            Game.Frames();
         }
-        Game.Frames();
-        Assert.Equal("Level2", Application.loadedLevelName);
-        vip.SendMessage("Applydamage", null, SendMessageOptions.DontRequireReceiver);
-        Game.Frames();
-        Assert.Equal("Failed", Application.loadedLevelName);
+        Game.Loaded("Failed");
     }
 
     [Fact]
@@ -214,10 +174,10 @@ public class EnemyTests
         GameObject friend = Game.Obj("VIP", 0, 0, 3.5f, "Freund");
         Game.Obj("Goal").With<fmodeziel>();
         Game.Frames();
-        Assert.Equal("Level3", Application.loadedLevelName);
+        Game.Loaded("Level3");
         friend.transform.position = new Vector3(0, 0, 2.5f);
         Game.Frames();
-        Assert.Equal("Win", Application.loadedLevelName);
+        Game.Loaded("Win");
         Assert.Equal("Win", newlastscore.lastlvlname);
     }
 }

@@ -1,9 +1,9 @@
-// The one shared helper: builds a level's objects as its scene would and drives the frames as the engine would.
+// The shared helper: builds a level's objects as its scene would and runs its frames as Unity would.
+global using System.Linq;
+global using UnityEngine;
+global using Xunit;
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -12,11 +12,13 @@ static class Game
     public static void Level(string name)
     {
         Engine.Reset();
-        Engine.BuildLevel = null;
         PlayerPrefs.DeleteAll();
         Application.loadedLevelName = name;
         Soundmanager.useSound = true;
         newshot.leben = 100;
+        newshot.pleftammo = 48;
+        newshot.gleftammo = newshot.sleftammo = newshot.granatenanzahl = newshot.minenanzahl = 0;
+        newshot.hatwaffe = 2;
         Player.numberofitems = 0;
         Player.showinventary = false;
         UnityEngine.Random.seed = 1;
@@ -60,13 +62,14 @@ static class Game
 
     public static void Seconds(float seconds) => Frames((int)Math.Round(seconds / Time.deltaTime));
 
-    // Held for one frame.
-    public static void Press(string button)
+    public static void Hold(int frames, params string[] buttons)
     {
-        Input.SetButton(button, true);
-        Engine.Frame();
-        Input.SetButton(button, false);
+        Array.ForEach(buttons, b => Input.SetButton(b, true));
+        Frames(frames);
+        Array.ForEach(buttons, b => Input.SetButton(b, false));
     }
+
+    public static void Press(string button) => Hold(1, button);
 
     public static void Click()
     {
@@ -75,45 +78,51 @@ static class Game
         Input.SetMouseButton(false);
     }
 
+    public static void Send(Component to, string message, object value = null) => to.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+
     public static Drawn Shown(string text) => GUI.drawn.LastOrDefault(d => d.text == text);
 
-    // Clicks the middle of what the last frame drew with that text.
+    public static void Shows(string text) => Assert.NotNull(Shown(text));
+
+    public static void Loaded(string level) => Assert.Equal(level, Application.loadedLevelName);
+
+    // Clicks the middle of what the last frame drew with that text, and draws the next frame.
     public static void Tap(string text)
     {
         Rect r = Shown(text).rect;
         Mouse(r.x + r.width / 2, Screen.height - r.y - r.height / 2);
         Click();
+        Engine.Frame();
     }
 }
 
 // Stands where a scene's other scripts would, keeping the messages they get.
 public class Target : MonoBehaviour
 {
-    [System.NonSerialized]
-    public List<(string, object)> got = new List<(string, object)>();
+    public readonly List<(string, object)> got = new List<(string, object)>();
 
     public object Last(string message) => got.FindLast(g => g.Item1 == message).Item2;
 
-    void Add(string message, object value) => got.Add((message, value));
-    void Applydmg(float dmg) => Add("Applydmg", dmg);
-    void Applyexplo(bool ko) => Add("Applyexplo", ko);
-    void Applydamage() => Add("Applydamage", null);
-    void getnr(int nr) => Add("getnr", nr);
-    void Applyid(int id) => Add("Applyid", id);
-    void Applycam(Camera cam) => Add("Applycam", cam);
-    void Applymybase(Transform mine) => Add("Applymybase", mine);
-    void Applyguinr(int nr) => Add("Applyguinr", nr);
-    void Onlyselect(bool only) => Add("Onlyselect", only);
-    void NoSelect(bool no) => Add("NoSelect", no);
-    void GetPalla(int n) => Add("GetPalla", n);
-    void GetHolz(int n) => Add("GetHolz", n);
-    void GetStein(int n) => Add("GetStein", n);
-    void GetEisen(int n) => Add("GetEisen", n);
-    void GetNahrung(int n) => Add("GetNahrung", n);
-    void GetRohlinge(int n) => Add("GetRohlinge", n);
-    void GetBarrack(bool b) => Add("GetBarrack", b);
-    void GetForge(bool b) => Add("GetForge", b);
-    void GetStud(bool b) => Add("GetStud", b);
-    void GetSiege(bool b) => Add("GetSiege", b);
-    void GetAcademy(bool b) => Add("GetAcademy", b);
+    void Got(object value, [System.Runtime.CompilerServices.CallerMemberName] string message = null) => got.Add((message, value));
+    void Applydmg(float value) => Got(value);
+    void Applyexplo(bool value) => Got(value);
+    void Applydamage() => Got(null);
+    void getnr(int value) => Got(value);
+    void Applyid(int value) => Got(value);
+    void Applycam(Camera value) => Got(value);
+    void Applymybase(Transform value) => Got(value);
+    void Applyguinr(int value) => Got(value);
+    void Onlyselect(bool value) => Got(value);
+    void NoSelect(bool value) => Got(value);
+    void GetPalla(int value) => Got(value);
+    void GetHolz(int value) => Got(value);
+    void GetStein(int value) => Got(value);
+    void GetEisen(int value) => Got(value);
+    void GetNahrung(int value) => Got(value);
+    void GetRohlinge(int value) => Got(value);
+    void GetBarrack(bool value) => Got(value);
+    void GetForge(bool value) => Got(value);
+    void GetStud(bool value) => Got(value);
+    void GetSiege(bool value) => Got(value);
+    void GetAcademy(bool value) => Got(value);
 }

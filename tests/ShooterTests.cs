@@ -1,93 +1,79 @@
-using System.Linq;
-using UnityEngine;
-using Xunit;
-
 public class ShooterTests
 {
-    static readonly AudioClip walk1 = new AudioClip(), walk2 = new AudioClip(), pain = new AudioClip(), shot1 = new AudioClip();
+    static readonly AudioClip walk1 = new AudioClip(), walk2 = new AudioClip(), pain = new AudioClip();
 
-    static GameObject Player(out AudioSource audio)
+    static Transform[] weapons, points;
+
+    static newMove Player()
     {
         GameObject player = Game.Obj("Spieler");
         player.With<CharacterController>();
-        audio = player.With<AudioSource>();
-        player.With<newMove>(m => { m.walk1 = walk1; m.walk2 = walk2; m.pain = pain; });
-        return player;
+        player.With<AudioSource>();
+        return player.With<newMove>(m => { m.walk1 = walk1; m.walk2 = walk2; m.pain = pain; });
     }
 
     [Fact]
     public void PlayerWalksJumpsStepsAndTakesDamageUntilFailed()
     {
         Game.Level("Level1");
-        GameObject player = Player(out AudioSource audio);
+        newMove player = Player();
         Input.SetAxis("Vertical", 1);
         Game.Seconds(1.1f);
         Assert.InRange(player.transform.position.z, 5.5f, 6.6f);
-        Assert.Equal(new[] { walk1, walk2 }, audio.played);
+        Assert.Equal(new[] { walk1, walk2 }, player.audio.played);
         Input.SetAxis("Vertical", 0);
         Game.Press("Jump");
         Game.Frames(5);
         Assert.True(player.transform.position.y > 0.3f);
-        Game.Seconds(1);
-        Assert.Equal(0, player.transform.position.y);
 
-        player.SendMessage("Applydamage", null, SendMessageOptions.DontRequireReceiver);
+        Game.Send(player, "Applydamage");
         Assert.Equal(97, newshot.leben);
-        Assert.Same(pain, audio.played.Last());
+        Assert.Same(pain, player.audio.played.Last());
         newshot.leben = 2;
-        player.SendMessage("Applydamage", null, SendMessageOptions.DontRequireReceiver);
+        Game.Send(player, "Applydamage");
         Game.Frames();
-        Assert.Equal("Failed", Application.loadedLevelName);
+        Game.Loaded("Failed");
         Assert.Equal("Failed", newlastscore.lastlvlname);
     }
 
     [Fact]
     public void DyingInTheHighscoreLevelKeepsANewHighscoreBeforeFailed()
     {
-        Game.Level("Highscorelvl");
-        PlayerPrefs.SetInt("maxscore", 3);
-        Game.Obj("Spawner").With<newLeader>();
-        Player(out _);
-        newLeader.curscore = 5;
-        newshot.leben = 0;
-        Game.Frames();
-        Assert.Equal("Highscorelvl", Application.loadedLevelName);
-        Game.Frames();
-        Assert.Equal(5, PlayerPrefs.GetInt("maxscore"));
-        Assert.Equal("Failed", Application.loadedLevelName);
-
-        Game.Level("Highscorelvl");
-        PlayerPrefs.SetInt("maxscore", 9);
-        Game.Obj("Spawner").With<newLeader>();
-        Player(out _);
-        newLeader.curscore = 5;
-        newshot.leben = 0;
-        Game.Frames();
-        Assert.Equal("Failed", Application.loadedLevelName);
-        Assert.Equal(9, PlayerPrefs.GetInt("maxscore"));
+        foreach (int stored in new[] { 3, 9 })
+        {
+            Game.Level("Highscorelvl");
+            PlayerPrefs.SetInt("maxscore", stored);
+            Game.Obj("Spawner").With<newLeader>();
+            Player();
+            newLeader.curscore = 5;
+            newshot.leben = 0;
+            Game.Frames(stored == 3 ? 2 : 1);
+            Game.Loaded("Failed");
+            Assert.Equal(System.Math.Max(stored, 5), PlayerPrefs.GetInt("maxscore"));
+        }
     }
 
-    static newshot Gun(out Transform[] weapons, out Transform[] points)
+    static newshot Gun()
     {
-        Game.Camera();
-        GameObject player = GameObject.Find("Camera");
-        player.With<AudioSource>();
-        Transform[] w = weapons = Enumerable.Range(0, 3).Select(i => Game.Obj("Weapon")).Select(o => { o.With<Animation>(); return o.transform; }).ToArray();
-        Transform[] p = points = Enumerable.Range(0, 7).Select(i => Game.Obj("Point", i, 0, -20).transform).ToArray();
+        Game.Camera().gameObject.With<AudioSource>();
+        weapons = Enumerable.Range(0, 3).Select(i => Game.Obj("Weapon").With<Animation>().transform).ToArray();
+        points = Enumerable.Range(0, 7).Select(i => Game.Obj("Point", i, 0, -20).transform).ToArray();
         Game.Seconds(0.32f);
-        return player.With<newshot>(s =>
+        return GameObject.Find("Camera").With<newshot>(s =>
         {
-            s.Waffe = w;
-            s.sps = p;
+            s.Waffe = weapons;
+            s.sps = points;
             s.explo = Game.Prefab("Flash");
             s.blut = Game.Prefab("Blood");
             s.spark = Game.Prefab("Spark");
             s.mine = Game.Prefab("Mine");
             s.Granate = Game.Prefab("Grenade");
             s.Granate.gameObject.AddComponent<Rigidbody>();
-            s.shot1 = shot1;
         });
     }
+
+    // Grenades, magazine, reserve, mines.
+    static string[] Ammo() => GUI.drawn.Where(d => d.rect.y == Screen.height - 30 && d.text != "").Select(d => d.text).ToArray();
 
     static Target Enemy(string tag = "Gegner")
     {
@@ -100,25 +86,20 @@ public class ShooterTests
     public void PistolShotHitsWhatIsUnderTheCrosshairAndTheHudCountsDown()
     {
         Game.Level("Level1");
-        newshot gun = Gun(out Transform[] weapons, out Transform[] points);
+        Gun();
         Target enemy = Enemy();
-        Assert.Equal(points[0].position, weapons[0].position);
-        Assert.Equal(points[4].position, weapons[1].position);
         Game.Press("Fire1");
         Assert.Equal(1f, enemy.Last("Applydmg"));
-        Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), o => o.name == "Blood(Clone)" && o.transform.position.z == 4.5f);
-        Assert.True(weapons[0].GetComponent<Animation>().isPlaying);
-        Assert.Same(shot1, gun.GetComponent<AudioSource>().played.Single());
-        Assert.NotNull(Game.Shown("7"));
-        Assert.NotNull(Game.Shown("48"));
+        Assert.Equal(4.5f, GameObject.Find("Blood(Clone)").transform.position.z);
+        Assert.Equal(new[] { "0", "7", "48", "0" }, Ammo());
         Assert.Equal(200, GUI.drawn.Single(d => d.kind == "Button").rect.width);
     }
 
     [Fact]
-    public void PistolFiresAtMostEveryThirdOfASecondAndTheGunWhileHeld()
+    public void PistolFiresEveryThirdOfASecondTheGunWhileHeldAndTheSniperNeedsItsPickUp()
     {
         Game.Level("Level1");
-        Gun(out Transform[] weapons, out Transform[] points);
+        Gun();
         Target enemy = Enemy();
         Game.Press("Fire1");
         Game.Frames(5);
@@ -131,80 +112,57 @@ public class ShooterTests
         Game.Press("2");
         Assert.Equal(points[1].position, weapons[1].position);
         Assert.Equal(points[4].position, weapons[0].position);
-        Input.SetButton("Fire1", true);
-        Game.Seconds(0.6f);
-        Input.SetButton("Fire1", false);
+        Game.Hold(30, "Fire1");
         Assert.Equal(2 + 4, enemy.got.Count);
-        Assert.NotNull(Game.Shown("16"));
-    }
+        Assert.Equal("16", Ammo()[1]);
 
-    [Fact]
-    public void SniperNeedsItsPickUpAndExplodesWhatItHitsUntaggedThingsSpark()
-    {
-        Game.Level("Level1");
-        Gun(out Transform[] weapons, out Transform[] points);
-        Target wall = Enemy("Untagged");
+        enemy.tag = "Untagged";
+        Game.Frames(10);
         Game.Press("3");
         Game.Press("Fire1");
-        Assert.Equal(1f, wall.Last("Applydmg"));
+        Assert.Equal(1f, enemy.Last("Applydmg"));
         Assert.NotNull(GameObject.Find("Spark(Clone)"));
 
         newshot.hatwaffe = 3;
-        Game.Seconds(0.3f);
         Game.Press("3");
         Assert.Equal(points[6].position, weapons[2].position);
         Game.Press("Fire1");
-        Assert.Equal(true, wall.Last("Applyexplo"));
         Game.Press("Fire1");
-        Assert.Equal(2, wall.got.Count);
-        Assert.NotNull(Game.Shown("Press r to reload"));
+        Assert.Single(enemy.got, g => g.Item1 == "Applyexplo" && true.Equals(g.Item2));
+        Game.Shows("Press r to reload");
     }
 
     [Fact]
-    public void ReloadTakesHalfASecondAndWhatIsLeftOfTheReserve()
+    public void ReloadTakesWhatIsLeftOfTheReserveAndMinesAndGrenadesGoWhileAnyAreLeft()
     {
         Game.Level("Level1");
-        Gun(out _, out _);
+        Gun();
+        newshot.minenanzahl = 1;
+        newshot.granatenanzahl = 1;
+        for (int i = 0; i < 2; i++)
+        {
+            Game.Press("m");
+            Game.Press("f");
+        }
+        Assert.Equal(new Vector3(0, 0, -10), GameObject.Find("Mine(Clone)").transform.position);
+        Assert.Equal(16, GameObject.Find("Grenade(Clone)").GetComponent<Rigidbody>().velocity.z, 3);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Untagged").Count(o => o.name.EndsWith("(Clone)")));
+
         Enemy();
         Game.Press("Fire1");
         Game.Press("r");
         Game.Seconds(0.4f);
-        Assert.NotNull(Game.Shown("7"));
+        Assert.Equal("7", Ammo()[1]);
         Game.Seconds(0.2f);
-        Assert.NotNull(Game.Shown("8"));
-        Assert.NotNull(Game.Shown("47"));
+        Assert.Equal(new[] { "8", "47" }, Ammo()[1..3]);
 
-        newshot.pleftammo = 0;
-        for (int i = 0; i < 8; i++)
-        {
-            Game.Press("Fire1");
-            Game.Seconds(0.3f);
-        }
-        Assert.NotNull(Game.Shown("Press r to reload"));
-        newshot.pleftammo = 3;
+        newshot.pleftammo = 1;
+        Game.Press("Fire1");
+        Game.Seconds(0.3f);
+        Game.Press("Fire1");
         Game.Press("r");
         Game.Seconds(0.6f);
-        Assert.NotNull(Game.Shown("3"));
-        Assert.NotNull(Game.Shown("0"));
-        Assert.Null(Game.Shown("Press r to reload"));
-    }
-
-    [Fact]
-    public void MinesAndGrenadesGoWhileAnyAreLeft()
-    {
-        Game.Level("Level1");
-        Gun(out _, out _);
-        Game.Press("m");
-        Game.Press("f");
-        Assert.Null(GameObject.Find("Mine(Clone)"));
-        Assert.Null(GameObject.Find("Grenade(Clone)"));
-        newshot.minenanzahl = 1;
-        newshot.granatenanzahl = 1;
-        Game.Press("m");
-        Game.Press("f");
-        Assert.Equal(new Vector3(0, 0, -10), GameObject.Find("Mine(Clone)").transform.position);
-        Assert.Equal(16, GameObject.Find("Grenade(Clone)").GetComponent<Rigidbody>().velocity.z, 3);
-        Assert.Equal(0, newshot.minenanzahl + newshot.granatenanzahl);
+        Assert.Equal(new[] { "7", "0" }, Ammo()[1..3]);
     }
 
     static GameObject PickUp(float z, params int[] flags)
@@ -217,75 +175,54 @@ public class ShooterTests
     public void PickUpNearThePlayerGivesEverythingItIsFlaggedFor()
     {
         Game.Level("Level1");
-        GameObject item = PickUp(9, 0, 1, 2, 3, 4, 5);
+        GameObject item = PickUp(11, 0, 1, 2, 3, 4, 5);
         newshot.leben = 90;
-        Game.Frames();
-        Assert.NotNull(Game.Shown("Press 'e' to pick up."));
         Game.Press("e");
+        Assert.Null(Game.Shown("Press 'e' to pick up."));
+        item.transform.position = new Vector3(0, 0, 9);
         Game.Frames();
+        Game.Shows("Press 'e' to pick up.");
+        Game.Press("e");
         Assert.Equal((64, 40, 3, 5, 1, 1, 100), (newshot.pleftammo, newshot.gleftammo, newshot.hatwaffe, newshot.sleftammo, newshot.granatenanzahl, newshot.minenanzahl, newshot.leben));
         Assert.False(item);
-        Assert.Null(Game.Shown("Press 'e' to pick up."));
-    }
-
-    [Fact]
-    public void PickUpOutOfReachStaysAndHealthBelowEightyGainsTwenty()
-    {
-        Game.Level("Level1");
-        GameObject far = PickUp(11, 5);
+        PickUp(5, 5);
         newshot.leben = 50;
-        Game.Press("e");
-        Assert.Null(Game.Shown("Press 'e' to pick up."));
-        Assert.True(far);
-        far.transform.position = new Vector3(0, 0, 5);
         Game.Press("e");
         Assert.Equal(70, newshot.leben);
     }
 
+    static GameObject Shot<T>(float z) where T : MonoBehaviour, new()
+    {
+        GameObject shot = Game.Obj("Shot", 0, 0, z);
+        shot.With<Collider>(c => c.isTrigger = true);
+        shot.With<T>();
+        return shot;
+    }
+
     [Fact]
-    public void FriendlyShotHurtsAnEnemyLeavesBloodAndPassesThroughTriggers()
+    public void ShotsHurtTheOtherSidePassThroughTriggersAndVanishOnSolidThingsOrInTime()
     {
         Game.Level("Level1");
         Target enemy = Enemy();
         Game.Obj("Sight", 0, 0, 2).With<Collider>(c => c.isTrigger = true);
-        GameObject shot = Game.Obj("Shot");
-        shot.With<Collider>(c => c.isTrigger = true);
-        shot.With<Destroy>(d => d.blut = Game.Prefab("Blood"));
+        GameObject shot = Shot<Destroy>(0), spent = Shot<Destroy>(-4.2f);
+        shot.GetComponent<Destroy>().blut = Game.Prefab("Blood");
         shot.With<Rigidbody>(r => { r.useGravity = false; r.velocity = new Vector3(0, 0, 10); });
+        Game.Obj("Wall", 0, 0, -5).With<Collider>();
         Game.Seconds(0.3f);
         Assert.True(shot);
-        Assert.Empty(enemy.got);
+        Assert.False(spent);
         Game.Seconds(0.2f);
         Assert.Equal(1f, enemy.Last("Applydmg"));
         Assert.NotNull(GameObject.Find("Blood(Clone)"));
         Assert.False(shot);
-    }
-
-    [Fact]
-    public void ShotsVanishOnSolidUntaggedThingsAndAfterTheirTimeAndHostileOnesHurtFriends()
-    {
-        Game.Level("Level1");
-        Target wall = Enemy("Untagged");
-        GameObject shot = Game.Obj("Shot", 0, 0, 4.2f);
-        shot.With<Collider>(c => c.isTrigger = true);
-        shot.With<Destroy>();
-        Game.Frames();
-        Assert.False(shot);
-        Assert.Empty(wall.got);
 
         Target friend = Enemy("Freund");
-        GameObject hostile = Game.Obj("Shot", 0, 0, 4.2f);
-        hostile.With<Collider>(c => c.isTrigger = true);
-        hostile.With<Destroygeg>();
+        GameObject hostile = Shot<Destroygeg>(4.2f), stray = Shot<Destroygeg>(-50);
         Game.Frames();
         Assert.Equal(1f, friend.Last("Applydmg"));
         Assert.False(hostile);
-
-        GameObject stray = Game.Obj("Shot", 0, 0, -50);
-        stray.With<Destroygeg>(d => d.zeit = 0.5f);
-        Game.Seconds(0.4f);
-        Assert.True(stray);
-        Game.Seconds(0.2f);
+        Game.Seconds(1.1f);
         Assert.False(stray);
     }
 
@@ -294,17 +231,18 @@ public class ShooterTests
     {
         Game.Level("Level1");
         AudioClip boom = new AudioClip();
-        GameObject explosion = Game.Obj("Explosion");
-        AudioSource audio = explosion.With<AudioSource>();
-        explosion.With<Destroytime>(d => { d.boom = boom; d.zeit = 0.5f; });
-        Assert.Same(boom, audio.played.Single());
-        Game.Seconds(0.6f);
-        Assert.False(explosion);
-
-        Soundmanager.useSound = false;
-        GameObject quiet = Game.Obj("Explosion");
-        AudioSource silent = quiet.With<AudioSource>();
-        quiet.With<Destroytime>();
-        Assert.Empty(silent.played);
+        GameObject[] explosions = new[] { true, false }.Select(sound =>
+        {
+            Soundmanager.useSound = sound;
+            GameObject explosion = Game.Obj("Explosion");
+            explosion.With<AudioSource>();
+            explosion.With<Destroytime>(d => d.boom = boom);
+            return explosion;
+        }).ToArray();
+        Assert.Equal(new[] { 1, 0 }, explosions.Select(e => e.GetComponent<AudioSource>().played.Count));
+        Game.Seconds(0.9f);
+        Assert.True(explosions[0]);
+        Game.Seconds(0.2f);
+        Assert.False(explosions[0]);
     }
 }

@@ -157,6 +157,7 @@ public class Player : MonoBehaviour
 			{
 				hunger = 100;
 				leben -= 10;
+				lastchangehp = Time.time;
 				nexthunger = Time.time;
 			}
 		}
@@ -170,6 +171,7 @@ public class Player : MonoBehaviour
 			{
 				durst = 100;
 				leben -= 10;
+				lastchangehp = Time.time;
 				nextdurst = Time.time;
 			}
 		}
