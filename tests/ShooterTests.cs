@@ -130,6 +130,9 @@ public class ShooterTests
         Game.Press("Fire1");
         Assert.Single(enemy.got, g => g.Item1 == "Applyexplo" && true.Equals(g.Item2));
         Game.Shows("Press r to reload");
+        Game.Press("1");
+        Assert.Equal(points[0].position, weapons[0].position);
+        Assert.Equal(points[4].position, weapons[2].position);
     }
 
     [Fact]

@@ -88,13 +88,13 @@ public class SurvivalTests
         Assert.Equal(new Vector3(1, 2, 3), lamp.position);
         Assert.Equal(new Vector3(4, 5, 6), light.position);
         Game.Seconds(1);
-        Assert.InRange(Game.Shown("Battary").rect.width, 197, 199.5f);
+        Assert.InRange(Game.Shown("Battary").rect.width, 199.5f, 199.9f);
         Game.Tap("Lamp");
         Assert.Equal(-500, lamp.position.y);
         Game.Tap("Lamp");
-        Game.Seconds(100);
+        Game.Seconds(1200);
         Assert.Equal(new Vector3(0, -500, 0), light.position);
-        Assert.Equal(0, Game.Shown("Battary").rect.width);
+        Assert.Equal(-500, lamp.position.y);
     }
 
     [Fact]

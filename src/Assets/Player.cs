@@ -144,7 +144,7 @@ public class Player : MonoBehaviour
 				if (Time.time > nextbattary + 0.2f)
 				{
 					batterie -= 0.02f;
-					lastchangebattary = Time.time;
+					lastchangebattary = nextbattary = Time.time;
 				}
 			}
 		if (Time.time >= nexthunger+7) {
