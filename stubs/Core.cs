@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public string name { get; set; }
 
-        [NonSerialized]
         internal bool destroyed;
 
         internal virtual bool alive => !destroyed;
@@ -35,7 +34,6 @@ namespace UnityEngine
 
     public sealed class GameObject : Object
     {
-        [NonSerialized]
         internal readonly List<Component> components = new List<Component>();
 
         internal readonly bool inScene;
