@@ -94,7 +94,7 @@ namespace UnityEngine
         public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group)
         {
             Object copy = Object.Instantiate(prefab, position, rotation);
-            ((copy as Component)?.gameObject ?? (GameObject)copy).SendMessage("OnNetworkInstantiate", new NetworkMessageInfo(), SendMessageOptions.DontRequireReceiver);
+            copy.Owner.SendMessage("OnNetworkInstantiate", new NetworkMessageInfo(), SendMessageOptions.DontRequireReceiver);
             return copy;
         }
 

@@ -29,7 +29,10 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0) => Engine.doomed.Add((obj, Time.time + t));
 
-        public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
+        public static void DontDestroyOnLoad(Object target) => target.Owner.kept = true;
+
+        // The object itself, or the one that a component belongs to.
+        internal GameObject Owner => this as GameObject ?? ((Component)this).gameObject;
     }
 
     public sealed class GameObject : Object
@@ -318,7 +321,7 @@ namespace UnityEngine
         // Copies the whole object: its components' fields, with references to its own parts pointing at the copy's.
         internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
-            GameObject source = original as GameObject ?? ((Component)original).gameObject;
+            GameObject source = original.Owner;
             GameObject copy = new GameObject(source.name + "(Clone)") { tag = source.tag, layer = source.layer };
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance) { [source] = copy, [source.transform] = copy.transform };
             foreach (Component component in source.components.Skip(1))
