@@ -250,8 +250,12 @@ namespace UnityEngine
             Each("FixedUpdate");
             MouseEvents();
             Each("Update");
-            GUI.Begin();
-            Each("OnGUI");
+            // Two passes, as Unity's layout and repaint events: the click goes to the first only.
+            for (int pass = 0; pass < 2; pass++)
+            {
+                GUI.Begin(pass == 0);
+                Each("OnGUI");
+            }
             Input.EndFrame();
             foreach ((Object obj, float at) d in doomed.Where(d => d.at <= Time.time).ToArray())
             {

@@ -73,19 +73,19 @@ namespace UnityEngine
 
         public static string tooltip;
 
-        // Host side: what this frame drew.
+        // Host side: what the last pass drew.
         public static readonly List<Drawn> drawn = new List<Drawn>();
 
         public delegate void WindowFunction(int id);
 
         internal static Vector2 Mouse => new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 
-        internal static void Begin()
+        internal static void Begin(bool clicks)
         {
             drawn.Clear();
             color = Color.white;
             tooltip = "";
-            clickUsed = false;
+            clickUsed = !clicks;
         }
 
         // Whether the left mouse button went down over this control, first of those drawn.

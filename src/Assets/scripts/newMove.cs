@@ -110,7 +110,7 @@ public class newMove : MonoBehaviour
             {
                 if (Convert.ToDouble(newLeader.maxscore) == Convert.ToDouble(newLeader.curscore))
                 {
-                    saved = newLeader.save;
+                    saved = PlayerPrefs.GetInt("maxscore") == Convert.ToInt32(newLeader.maxscore);
                     newLeader.save = true;
                 }
             }
