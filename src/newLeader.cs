@@ -69,7 +69,7 @@ newlastscore.score=curscore;
 
 if(true.Equals(go)){
 if(!setlast){
-lastwave=Time.time-30;
+lastwave=Time.time-31; /// over 30 s ago whatever the rounding, so this frame ends the empty wave
 setlast=true;
 }
 

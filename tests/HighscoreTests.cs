@@ -12,8 +12,6 @@ public class HighscoreTests
         leader.hp = Game.Prefab("Pack");
         leader.sp = Game.Obj("Pack point", 5, 0, 5).transform;
         leader.wavenr = wave;
-        // The first wave starts on a frame whose time comes back whole from (t - 30) + 30, as not all do.
-        Game.Frames(2);
         newLeader.go = true;
     }
 
@@ -39,6 +37,7 @@ public class HighscoreTests
         Game.Frames();
         Engine.Reset();
         Spawner();
+        Game.Frames();
         Game.Shows("score : 0");
         Game.Shows("highscore : 4");
     }
