@@ -30,11 +30,11 @@ public class SurvivalTests
         Game.Send(player, "ApplyHunger", 20);
         Game.Seconds(1);
         Input.SetAxis("run", 1);
-        Game.Frames(10);
-        Assert.Equal(190, Game.Shown("Stamina").rect.width, 3);
+        Game.Frames(12);
+        Assert.Equal(198, Game.Shown("Stamina").rect.width, 3);
         Input.SetAxis("run", 0);
         Game.Frames(10);
-        Assert.Equal(196, Game.Shown("Stamina").rect.width, 3);
+        Assert.Equal(198.6f, Game.Shown("Stamina").rect.width, 3);
         Game.Seconds(3.5f);
         Assert.Equal(100, Bar(Color.blue));
         Assert.Equal(140, Bar(Color.magenta));

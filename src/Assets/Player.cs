@@ -45,6 +45,8 @@ public class Player : MonoBehaviour
 	public Transform TLLsp;
 
 	float nextbattary;
+	float lastrun;
+	float lastrun1;
 
 	public static int numberofitems;
 	public static int leftnr;
@@ -189,7 +191,6 @@ public class Player : MonoBehaviour
 		if(sprinten)
         {
 			if (ausdauer > 0) {
-				float lastrun = 0;
 				if (Time.time > lastrun + .2f) {
 					ausdauer -= .5f;
 					lastrun = Time.time;
@@ -202,7 +203,6 @@ public class Player : MonoBehaviour
 		}
 		else {
 			if (ausdauer < 100) {
-				float lastrun1 = 0;
 				if (Time.time > lastrun1 + .2f) {
 					ausdauer += .3f;
 					lastrun1 = Time.time;
