@@ -226,6 +226,8 @@ namespace UnityEngine
         // Set by Application.Quit: the host's run ends.
         public static bool quit;
 
+        static float fixedTime;
+
         public static void Reset()
         {
             objects.Clear();
@@ -234,7 +236,8 @@ namespace UnityEngine
             levelToLoad = null;
             hovered = null;
             quit = false;
-            Time.time = 0;
+            Time.time = fixedTime = 0;
+            Time.deltaTime = 0.02f;
             Input.Reset();
         }
 
@@ -246,8 +249,15 @@ namespace UnityEngine
                 script.started = true;
                 script.Receive("Start", null);
             }
-            Physics.Step();
-            Each("FixedUpdate");
+            // As Unity's fixed step: FixedUpdate runs once per 0.02 s of game time, so none or several times in a frame,
+            // and Time.deltaTime is that step inside it.
+            float frame = Time.deltaTime;
+            for (Time.deltaTime = 0.02f; fixedTime + Time.deltaTime / 2 < Time.time; fixedTime += Time.deltaTime)
+            {
+                Physics.Step();
+                Each("FixedUpdate");
+            }
+            Time.deltaTime = frame;
             MouseEvents();
             Each("Update");
             // Two passes, as Unity's layout and repaint events: the click goes to the first only.

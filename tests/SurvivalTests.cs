@@ -118,6 +118,7 @@ public class SurvivalTests
         player = Survivor();
         Assert.Equal(new Vector3(7, 5, 9), player.transform.position);
         Assert.False(Player.useSound);
+        Time.deltaTime = 0.04f; // a slow frame: two physics steps
         Game.Press("esc");
         Game.Tap("Options");
         Game.Tap("Reset memory was");

@@ -213,6 +213,12 @@ public class Player : MonoBehaviour
 		}
 		if(Input.GetButtonDown("esc"))
 		{
+			menue=menue == false;
+			options=false;
+			showinventary=false;
+		}
+		if(Input.GetButtonDown("esc"))
+		{
 			if(showcursor == false)
 			{
 				showcursor = true;
@@ -271,12 +277,6 @@ public class Player : MonoBehaviour
 	
 	public void FixedUpdate()
 	{
-		if(Input.GetButtonDown("esc"))
-		{
-			menue=menue == false;
-			options=false;
-			showinventary=false;
-		}
 			if(sprinten)
             {
 				lastchangestamina = Time.time;
