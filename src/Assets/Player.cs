@@ -216,9 +216,6 @@ public class Player : MonoBehaviour
 			menue=menue == false;
 			options=false;
 			showinventary=false;
-		}
-		if(Input.GetButtonDown("esc"))
-		{
 			if(showcursor == false)
 			{
 				showcursor = true;
