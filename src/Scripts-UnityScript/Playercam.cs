@@ -8,86 +8,86 @@ using Boo.Lang.Runtime;
 public class Playercam : MonoBehaviour
 {
     [NonSerialized]
-    bool binich = new bool();
+    bool binich;
 
     [NonSerialized]
-    Rect dragrect = default(Rect);
+    Rect dragrect;
 
-    Transform wp1 = default(Transform);
+    Transform wp1;
 
-    Transform wp2 = default(Transform);
+    Transform wp2;
 
-    Transform wp3 = default(Transform);
+    Transform wp3;
 
-    Transform wp4 = default(Transform);
+    Transform wp4;
 
-    public Transform wp1prefab = default(Transform);
+    public Transform wp1prefab;
 
-    public Transform wp2prefab = default(Transform);
+    public Transform wp2prefab;
 
-    public Transform wpprefab = default(Transform);
+    public Transform wpprefab;
 
-    public Transform kiwpprefab = default(Transform);
-
-    [NonSerialized]
-    float lastclick = new float();
-
-    public Texture2D bild1 = default(Texture2D);
+    public Transform kiwpprefab;
 
     [NonSerialized]
-    Int32 Palladium = new Int32();
+    float lastclick;
+
+    public Texture2D bild1;
 
     [NonSerialized]
-    Int32 Holz = new Int32();
+    Int32 Palladium;
 
     [NonSerialized]
-    Int32 Stein = new Int32();
+    Int32 Holz;
 
     [NonSerialized]
-    Int32 Eisen = new Int32();
+    Int32 Stein;
 
     [NonSerialized]
-    Int32 Nahrung = new Int32();
+    Int32 Eisen;
 
     [NonSerialized]
-    Int32 Rohlinge = new Int32();
-
-    public Transform @base = default(Transform);
+    Int32 Nahrung;
 
     [NonSerialized]
-    public static Int32 iam = new Int32();
+    Int32 Rohlinge;
+
+    public Transform @base;
 
     [NonSerialized]
-    bool gotforge = new bool();
+    public static Int32 iam;
 
     [NonSerialized]
-    bool gotacademy = new bool();
+    bool gotforge;
 
     [NonSerialized]
-    bool gotstud = new bool();
+    bool gotacademy;
 
     [NonSerialized]
-    bool gotbarracks = new bool();
+    bool gotstud;
 
     [NonSerialized]
-    bool gotsiegefactory = new bool();
+    bool gotbarracks;
 
     [NonSerialized]
-    Vector3 startedpos = default(Vector3);
-
-    Transform kiwp = default(Transform);
+    bool gotsiegefactory;
 
     [NonSerialized]
-    bool showmenue = new bool();
+    Vector3 startedpos;
 
-    Transform target = default(Transform);
+    Transform kiwp;
 
     [NonSerialized]
-    Int32 guinr = new Int32();
+    bool showmenue;
+
+    Transform target;
+
+    [NonSerialized]
+    Int32 guinr;
 
     bool[] belegt;
 
-    Transform theonly = default(Transform);
+    Transform theonly;
 
     public virtual void Awake()
     {
@@ -321,7 +321,7 @@ public class Playercam : MonoBehaviour
             }
             if (Input.GetButtonDown("Fire1"))
             {
-                RaycastHit hitInfo = new RaycastHit();
+                RaycastHit hitInfo;
                 Ray ray = this.camera.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hitInfo))
                 {
@@ -335,7 +335,7 @@ public class Playercam : MonoBehaviour
             }
             if (Input.GetButton("Fire1"))
             {
-                RaycastHit hitInfo = new RaycastHit();
+                RaycastHit hitInfo;
                 Ray ray = this.camera.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hitInfo))
                 {
@@ -349,7 +349,7 @@ public class Playercam : MonoBehaviour
             }
             if (Input.GetButtonDown("Fire2"))
             {
-                RaycastHit hitInfo = new RaycastHit();
+                RaycastHit hitInfo;
                 Ray ray = this.camera.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out hitInfo))
                 {

@@ -4,16 +4,16 @@ using UnityEngine;
 [Serializable]
 public class newBaumeister : UnityEngine.MonoBehaviour
 {
-    public UnityEngine.GUISkin myskin = default(GUISkin);
+    public UnityEngine.GUISkin myskin;
 
     [NonSerialized]
-    public static UnityEngine.Transform target = default(Transform);
+    public static UnityEngine.Transform target;
 
     float speed;
 
-    public UnityEngine.Transform spieler = default(Transform);
+    public UnityEngine.Transform spieler;
 
-    public UnityEngine.Transform sp = default(Transform);
+    public UnityEngine.Transform sp;
 
     public newBaumeister()
     {

@@ -7,70 +7,70 @@ using Boo.Lang.Runtime;
 [Serializable]
 public class newKi : UnityEngine.MonoBehaviour
 {
-    public UnityEngine.Transform target = default(Transform);
+    public UnityEngine.Transform target;
 
-    public bool freundlich = new bool();
+    public bool freundlich;
 
     public UnityEngine.Transform[] wps;
 
-    public Int32 maxwps = new Int32();
+    public Int32 maxwps;
 
-    public UnityEngine.Transform curwp = default(Transform);
+    public UnityEngine.Transform curwp;
 
-    public Single speed = new Single();
-
-    [NonSerialized]
-    Int32 wpnr = new Int32();
-
-    public UnityEngine.Transform shot = default(Transform);
+    public Single speed;
 
     [NonSerialized]
-    Single nextshot = new Single();
+    Int32 wpnr;
 
-    public Single shotcd = new Single();
-
-    public Int32 Leben = new Int32();
+    public UnityEngine.Transform shot;
 
     [NonSerialized]
-    Transform ph = default(Transform);
+    Single nextshot;
 
-    public bool schleife = new bool();
+    public Single shotcd;
 
-    public UnityEngine.Transform sp = default(Transform);
-
-    public UnityEngine.Transform explo = default(Transform);
+    public Int32 Leben;
 
     [NonSerialized]
-    bool tot = new bool();
+    Transform ph;
 
-    public UnityEngine.Transform waffe = default(Transform);
+    public bool schleife;
 
-    public UnityEngine.Transform spwaffe = default(Transform);
+    public UnityEngine.Transform sp;
 
-    public UnityEngine.Transform weg = default(Transform);
+    public UnityEngine.Transform explo;
 
     [NonSerialized]
-    Single droppnr = new Single();
+    bool tot;
+
+    public UnityEngine.Transform waffe;
+
+    public UnityEngine.Transform spwaffe;
+
+    public UnityEngine.Transform weg;
+
+    [NonSerialized]
+    Single droppnr;
 
     public UnityEngine.Transform[] drop;
 
     [NonSerialized]
-    bool addedscore = new bool();
+    bool addedscore;
 
-    public bool binheli = new bool();
+    public bool binheli;
 
-    public UnityEngine.Transform dieexplo = default(Transform);
+    public UnityEngine.Transform dieexplo;
 
     [NonSerialized]
-    Int32 binnr = new Int32();
+    Int32 binnr;
 
-    bool fight = new bool();
+    bool fight;
 
-    public UnityEngine.AudioClip shot1 = default(AudioClip);
+    public UnityEngine.AudioClip shot1;
 
-    public UnityEngine.AudioClip shot2 = default(AudioClip);
+    public UnityEngine.AudioClip shot2;
 
-    public UnityEngine.AudioClip boom = default(AudioClip);
+    public UnityEngine.AudioClip boom;
 
     public newKi()
     {

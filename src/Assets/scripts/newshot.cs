@@ -159,7 +159,7 @@ public class newshot : MonoBehaviour
                         if (pammo > 0)
                         {
                             explosion = UnityEngine.Object.Instantiate(explo, sps[2].position, Quaternion.identity) as Transform;
-                            RaycastHit hit = default(RaycastHit);
+                            RaycastHit hit;
                             Ray ray = GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
                             if (Physics.Raycast(ray, out hit))
                             {
@@ -231,7 +231,7 @@ public class newshot : MonoBehaviour
                     if (sammo > 0)
                     {
                         explosion = UnityEngine.Object.Instantiate(explo, sps[5].position, Quaternion.identity) as Transform;
-                        RaycastHit hit2 = default(RaycastHit);
+                        RaycastHit hit2;
                         Ray ray2 = GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
                         if (Physics.Raycast(ray2, out hit2))
                         {
@@ -386,7 +386,7 @@ public class newshot : MonoBehaviour
         if (gammo > 0)
         {
             explosion = UnityEngine.Object.Instantiate(explo, sps[3].position, Quaternion.identity) as Transform;
-            RaycastHit hit = default(RaycastHit);
+            RaycastHit hit;
             Ray ray = GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out hit))
             {
