@@ -99,7 +99,7 @@ public class Playercam : MonoBehaviour
             this.Eisen = 140;
             this.Palladium = 200;
             this.Stein = 100;
-            this.belegt = ((bool[])(new bool[41]));
+            this.belegt = new bool[41];
             this.startedpos = this.transform.position;
             this.wp1 = (Transform)UnityEngine.Object.Instantiate(this.wp1prefab, new Vector3(this.transform.position.x, 3, this.transform.position.z), Quaternion.identity);
             this.wp2 = (Transform)UnityEngine.Object.Instantiate(this.wp2prefab, new Vector3(this.transform.position.x, 3, this.transform.position.z), Quaternion.identity);
@@ -141,7 +141,7 @@ public class Playercam : MonoBehaviour
         this.guinr++;
         if (this.guinr < 41 && this.guinr > 1)
         {
-            if ((UnityEngine.Object)theonly != null)
+            if (theonly != null)
             {
                 theonly.SendMessage("Onlyselect", false, SendMessageOptions.DontRequireReceiver);
             }
@@ -152,7 +152,7 @@ public class Playercam : MonoBehaviour
         {
             if (this.guinr >= 40)
             {
-                if ((UnityEngine.Object)theonly != null)
+                if (theonly != null)
                 {
                     theonly.SendMessage("Onlyselect", false, SendMessageOptions.DontRequireReceiver);
                 }

@@ -17,7 +17,7 @@ public class Soundmanager : MonoBehaviour
 
     public virtual void Awake()
     {
-        UnityEngine.Object.DontDestroyOnLoad(((Component)this.transform).gameObject);
+        UnityEngine.Object.DontDestroyOnLoad(this.transform.gameObject);
     }
 
     public void Main()

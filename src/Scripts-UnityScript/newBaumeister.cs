@@ -47,7 +47,7 @@ public class newBaumeister : UnityEngine.MonoBehaviour
         {
             UnityEngine.Object.Instantiate(this.spieler, this.sp.position, UnityEngine.Quaternion.identity);
             newLeader.go = true;
-            UnityEngine.Object.Destroy(((Component)this).gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
         }
     }
 

@@ -137,7 +137,7 @@ public class newKi : UnityEngine.MonoBehaviour
         this.ph = GameObject.FindWithTag("EditorOnly").transform;
         if (Application.loadedLevelName == "Highscorelvl")
         {
-            this.wps = ((Transform[])(new Transform[6]));
+            this.wps = new Transform[6];
             this.maxwps = 6;
             this.wps[0] = GameObject.FindWithTag("sp1").transform;
             this.wps[1] = GameObject.FindWithTag("sp2").transform;
@@ -166,7 +166,7 @@ public class newKi : UnityEngine.MonoBehaviour
         {
             this.target = GameObject.Find("Spieler").transform;
         }
-        this.Leben = ((Int32)(this.Leben - dmg));
+        this.Leben = (Int32)(this.Leben - dmg);
         this.fight = true;
         if (this.Leben <= 0)
         {
@@ -175,7 +175,7 @@ public class newKi : UnityEngine.MonoBehaviour
                 this.waffe.position = this.weg.position;
                 this.tot = true;
                 this.animation.Play("Die");
-                ((Component)this.transform).tag = "tot";
+                this.transform.tag = "tot";
             }
             else
             {
@@ -191,14 +191,14 @@ public class newKi : UnityEngine.MonoBehaviour
         {
             if (this.freundlich)
             {
-                if (((Component)other).tag == "Gegner")
+                if (other.tag == "Gegner")
                 {
                     this.target = other.transform;
                 }
             }
             else
             {
-                if (((Component)other).tag == "Freund")
+                if (other.tag == "Freund")
                 {
                     this.target = other.transform;
                 }
@@ -246,13 +246,13 @@ public class newKi : UnityEngine.MonoBehaviour
                     UnityEngine.Object.Instantiate(this.dieexplo, this.transform.position, Quaternion.identity);
                 }
             }
-            UnityEngine.Object.Destroy(((Component)this).gameObject);
+            UnityEngine.Object.Destroy(this.gameObject);
         }
         if (this.target == null)
         {
             this.target = this.ph;
         }
-        if (((Component)this.target).tag == "Untagged")
+        if (this.target.tag == "Untagged")
         {
             this.target = this.ph;
         }
@@ -298,7 +298,7 @@ public class newKi : UnityEngine.MonoBehaviour
                     {
                         if (!(UnityEngine.Random.value <= 0.3f))
                         {
-                            ((Component)this.target).SendMessage("Applydamage", SendMessageOptions.DontRequireReceiver);
+                            this.target.SendMessage("Applydamage", SendMessageOptions.DontRequireReceiver);
                         }
                         this.nextshot = Time.time;
                         if (!binheli)
@@ -336,7 +336,7 @@ public class newKi : UnityEngine.MonoBehaviour
                     {
                         if (!(UnityEngine.Random.value <= 0.3f))
                         {
-                            ((Component)this.target).SendMessage("Applydamage", SendMessageOptions.DontRequireReceiver);
+                            this.target.SendMessage("Applydamage", SendMessageOptions.DontRequireReceiver);
                         }
                         this.nextshot = Time.time;
                         if (!binheli)

@@ -24,7 +24,7 @@ public class newKiste : MonoBehaviour
     public virtual void FixedUpdate()
     {
         pos = transform.position;
-        if ((bool)GameObject.FindWithTag("BM"))
+        if (GameObject.FindWithTag("BM"))
         {
             if (angeklickt)
             {

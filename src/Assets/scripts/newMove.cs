@@ -56,7 +56,7 @@ public class newMove : MonoBehaviour
 
     public virtual void Update()
     {
-        CharacterController controller = (CharacterController)GetComponent(typeof(CharacterController));
+        CharacterController controller = GetComponent<CharacterController>();
         if (Input.GetButton("Horizontal") || Input.GetButton("Vertical"))
         {
             if (controller.isGrounded)
@@ -88,7 +88,7 @@ public class newMove : MonoBehaviour
         }
         if (controller.isGrounded)
         {
-            moveDirection = new Vector3((float)Input.GetAxis("Horizontal"), (float)0, (float)Input.GetAxis("Vertical"));
+            moveDirection = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
             moveDirection = transform.TransformDirection(moveDirection);
             moveDirection *= speed;
             if (Input.GetButton("Jump"))
@@ -103,7 +103,7 @@ public class newMove : MonoBehaviour
     public virtual void OnGUI()
     {
         GUI.skin = myskin;
-        GUI.Label(new Rect((float)(Screen.width / 2 - 20), (float)(Screen.height / 2 - 20), (float)40, (float)40), (Texture)fadenkreuz);
+        GUI.Label(new Rect(Screen.width / 2 - 20, Screen.height / 2 - 20, 40, 40), fadenkreuz);
         if (newshot.leben <= 0)
         {
             if (Application.loadedLevelName == "Highscorelvl")

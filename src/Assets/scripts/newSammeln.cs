@@ -71,7 +71,7 @@ public class newSammeln : MonoBehaviour
         GUI.skin = myskin;
         if (display)
         {
-            GUI.Label(new Rect((float)(Screen.width / 2 - 125), (float)(Screen.height / 2 - 50), (float)250, (float)20), "Press \'e\' to pick up.");
+            GUI.Label(new Rect(Screen.width / 2 - 125, Screen.height / 2 - 50, 250, 20), "Press \'e\' to pick up.");
         }
     }
 }

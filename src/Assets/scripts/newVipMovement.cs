@@ -71,9 +71,9 @@ public class newVipMovement : MonoBehaviour
             newlastscore.lastlvlname = "Win";
             Application.LoadLevel("Win");
         }
-        GUI.Box(new Rect((float)(Screen.width - 175), (float)(Screen.height - 75), (float)160, (float)70), string.Empty);
-        GUI.Label(new Rect((float)(Screen.width - 115), (float)(Screen.height - 70), (float)100, (float)20), "VIP");
+        GUI.Box(new Rect(Screen.width - 175, Screen.height - 75, 160, 70), string.Empty);
+        GUI.Label(new Rect(Screen.width - 115, Screen.height - 70, 100, 20), "VIP");
         GUI.color = Color.green;
-        GUI.Button(new Rect((float)(Screen.width - 145), (float)(Screen.height - 50), (float)leben, (float)20), string.Empty);
+        GUI.Button(new Rect(Screen.width - 145, Screen.height - 50, leben, 20), string.Empty);
     }
 }

@@ -347,13 +347,13 @@ public class newshot : MonoBehaviour
     public virtual void OnGUI()
     {
         GUI.skin = myskin;
-        GUI.Box(new Rect((float)15, (float)(Screen.height - 75), (float)245, (float)75), string.Empty);
-        GUI.Label(new Rect((float)20, (float)(Screen.height - 30), (float)30, (float)30), (Texture)ammo);
-        GUI.Label(new Rect((float)80, (float)(Screen.height - 30), (float)30, (float)30), (Texture)magazin);
-        GUI.Label(new Rect((float)140, (float)(Screen.height - 30), (float)30, (float)30), (Texture)granatenbild);
-        GUI.Label(new Rect((float)170, (float)(Screen.height - 30), (float)30, (float)30), string.Empty + granatenanzahl);
-        GUI.Label(new Rect((float)200, (float)(Screen.height - 30), (float)30, (float)30), (Texture)minenbild);
-        GUI.Label(new Rect((float)120, (float)(Screen.height - 75), (float)50, (float)15), "You");
+        GUI.Box(new Rect(15, Screen.height - 75, 245, 75), string.Empty);
+        GUI.Label(new Rect(20, Screen.height - 30, 30, 30), ammo);
+        GUI.Label(new Rect(80, Screen.height - 30, 30, 30), magazin);
+        GUI.Label(new Rect(140, Screen.height - 30, 30, 30), granatenbild);
+        GUI.Label(new Rect(170, Screen.height - 30, 30, 30), string.Empty + granatenanzahl);
+        GUI.Label(new Rect(200, Screen.height - 30, 30, 30), minenbild);
+        GUI.Label(new Rect(120, Screen.height - 75, 50, 15), "You");
         if (waffe == 1)
         {
             schuesse = pammo;
@@ -371,14 +371,14 @@ public class newshot : MonoBehaviour
         }
         if (schuesse == 0)
         {
-            GUI.Label(new Rect((float)(Screen.width / 2 - 125), (float)(Screen.height / 2 - 100), (float)250, (float)20), "Press r to reload");
+            GUI.Label(new Rect(Screen.width / 2 - 125, Screen.height / 2 - 100, 250, 20), "Press r to reload");
         }
-        GUI.Label(new Rect((float)50, (float)(Screen.height - 30), (float)30, (float)30), string.Empty + schuesse);
-        GUI.Label(new Rect((float)110, (float)(Screen.height - 30), (float)30, (float)30), string.Empty + maxschuesse);
-        GUI.Label(new Rect((float)230, (float)(Screen.height - 30), (float)30, (float)30), string.Empty + minenanzahl);
-        GUI.Label(new Rect((float)20, (float)(Screen.height - 60), (float)30, (float)30), (Texture)roteskreuz);
+        GUI.Label(new Rect(50, Screen.height - 30, 30, 30), string.Empty + schuesse);
+        GUI.Label(new Rect(110, Screen.height - 30, 30, 30), string.Empty + maxschuesse);
+        GUI.Label(new Rect(230, Screen.height - 30, 30, 30), string.Empty + minenanzahl);
+        GUI.Label(new Rect(20, Screen.height - 60, 30, 30), roteskreuz);
         GUI.color = Color.red;
-        GUI.Button(new Rect((float)50, (float)(Screen.height - 60), (float)(leben * 2), (float)30), string.Empty);
+        GUI.Button(new Rect(50, Screen.height - 60, leben * 2, 30), string.Empty);
     }
 
     public virtual void gshoot()
