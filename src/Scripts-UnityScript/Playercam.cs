@@ -326,10 +326,8 @@ public class Playercam : MonoBehaviour
                 if (Physics.Raycast(ray, out hitInfo))
                 {
                     wp1.position = hitInfo.point;
-                    float y = wp1.position.y + 3;
-                    Vector3 pos;
-                    pos = wp1.position;
-                    pos.y = y;
+                    Vector3 pos = wp1.position;
+                    pos.y += 3;
                     wp1.position = pos;
                 }
             }
@@ -340,10 +338,8 @@ public class Playercam : MonoBehaviour
                 if (Physics.Raycast(ray, out hitInfo))
                 {
                     wp2.position = hitInfo.point;
-                    float y = wp2.position.y + 3;
-                    Vector3 pos;
-                    pos = wp2.position;
-                    pos.y = y;
+                    Vector3 pos = wp2.position;
+                    pos.y += 3;
                     wp2.position = pos;
                 }
             }
@@ -354,37 +350,13 @@ public class Playercam : MonoBehaviour
                 if (Physics.Raycast(ray, out hitInfo))
                 {
                     kiwp.position = hitInfo.point;
-                    float y = kiwp.position.y + 1;
-                    Vector3 pos;
-                    pos = kiwp.position;
-                    pos.y = y;
+                    Vector3 pos = kiwp.position;
+                    pos.y += 1;
                     kiwp.position = pos;
                 }
             }
-            float _wp3 = wp1.position.x;
-            Vector3 _wp2 = wp3.position;
-            _wp2.x = _wp3;
-            wp3.position = _wp2;
-            float _wp31 = wp2.position.z;
-            Vector3 _wp21 = wp3.position;
-            _wp21.z = _wp31;
-            wp3.position = _wp21;
-            float _wp32 = wp1.position.y;
-            Vector3 _wp22 = wp3.position;
-            _wp22.y = _wp32;
-            wp3.position = _wp22;
-            float _wp33 = wp2.position.x;
-            Vector3 _wp23 = wp4.position;
-            _wp23.x = _wp33;
-            wp4.position = _wp23;
-            float _wp34 = wp1.position.z;
-            Vector3 _wp24 = wp4.position;
-            _wp24.z = _wp34;
-            wp4.position = _wp24;
-            float _wp35 = wp2.position.y;
-            Vector3 _wp25 = wp4.position;
-            _wp25.y = _wp35;
-            wp4.position = _wp25;
+            wp3.position = new Vector3(wp1.position.x, wp1.position.y, wp2.position.z);
+            wp4.position = new Vector3(wp2.position.x, wp2.position.y, wp1.position.z);
             if (Input.GetButtonDown("escape"))
             {
                 if (showmenue)

@@ -149,9 +149,8 @@ public class newKi : UnityEngine.MonoBehaviour
         }
         if (!binheli)
         {
-            int _waffe = -500;
             Vector3 position = this.waffe.transform.position;
-            position.y = _waffe;
+            position.y = -500;
             this.waffe.transform.position = position;
         }
     }
