@@ -418,6 +418,4 @@ public class Player : MonoBehaviour
 		GUI.color = Color.magenta;
 		GUI.Button(new Rect(Screen.width - Screen.width/30 - Screen.width / 50,Screen.height - Screen.height/300*(100-hunger),Screen.width/30, Screen.height / 300*(100-hunger)),string.Empty);
 	}
-
-	public void Main () {}
 }

@@ -432,8 +432,4 @@ public class Playercam : MonoBehaviour
             }
         }
     }
-
-    public void Main()
-    {
-    }
 }

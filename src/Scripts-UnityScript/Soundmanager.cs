@@ -19,8 +19,4 @@ public class Soundmanager : MonoBehaviour
     {
         UnityEngine.Object.DontDestroyOnLoad(this.transform.gameObject);
     }
-
-    public void Main()
-    {
-    }
 }

@@ -12,8 +12,4 @@ public class fmodeziel : UnityEngine.MonoBehaviour
             UnityEngine.Application.LoadLevel("Win");
         }
     }
-
-    public void Main()
-    {
-    }
 }

@@ -50,8 +50,4 @@ public class newBaumeister : UnityEngine.MonoBehaviour
             UnityEngine.Object.Destroy(this.gameObject);
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

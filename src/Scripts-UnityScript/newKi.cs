@@ -365,8 +365,4 @@ public class newKi : UnityEngine.MonoBehaviour
             }
         }
     }
-
-    public void Main()
-    {
-    }
 }
