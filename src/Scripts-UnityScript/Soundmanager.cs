@@ -8,7 +8,7 @@ public class Soundmanager : MonoBehaviour
 {
     public static bool useSound = true;
 
-    public UnityEngine.GUIStyle mytoggle;
+    public GUIStyle mytoggle;
 
     public virtual void OnGUI()
     {

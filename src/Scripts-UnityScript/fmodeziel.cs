@@ -1,15 +1,16 @@
 using System;
+using UnityEngine;
 
 [Serializable]
-public class fmodeziel : UnityEngine.MonoBehaviour
+public class fmodeziel : MonoBehaviour
 {
     public virtual void Update()
     {
-        if (!(UnityEngine.Vector3.Distance(this.transform.position, UnityEngine.GameObject.FindWithTag("Freund").transform.position) >= 3))
+        if (!(Vector3.Distance(this.transform.position, GameObject.FindWithTag("Freund").transform.position) >= 3))
         {
-            UnityEngine.Screen.lockCursor = false;
+            Screen.lockCursor = false;
             newlastscore.lastlvlname = "Win";
-            UnityEngine.Application.LoadLevel("Win");
+            Application.LoadLevel("Win");
         }
     }
 }

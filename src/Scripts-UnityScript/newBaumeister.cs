@@ -2,18 +2,18 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class newBaumeister : UnityEngine.MonoBehaviour
+public class newBaumeister : MonoBehaviour
 {
-    public UnityEngine.GUISkin myskin;
+    public GUISkin myskin;
 
     [NonSerialized]
-    public static UnityEngine.Transform target;
+    public static Transform target;
 
     float speed;
 
-    public UnityEngine.Transform spieler;
+    public Transform spieler;
 
-    public UnityEngine.Transform sp;
+    public Transform sp;
 
     public newBaumeister()
     {
@@ -22,30 +22,30 @@ public class newBaumeister : UnityEngine.MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        if (UnityEngine.Input.GetButton("w"))
+        if (Input.GetButton("w"))
         {
-            this.transform.Translate(UnityEngine.Vector3.forward * this.speed);
+            this.transform.Translate(Vector3.forward * this.speed);
         }
-        if (UnityEngine.Input.GetButton("s"))
+        if (Input.GetButton("s"))
         {
-            this.transform.Translate(UnityEngine.Vector3.forward * -this.speed);
+            this.transform.Translate(Vector3.forward * -this.speed);
         }
-        if (UnityEngine.Input.GetButton("a"))
+        if (Input.GetButton("a"))
         {
-            this.transform.Translate(UnityEngine.Vector3.right * -this.speed);
+            this.transform.Translate(Vector3.right * -this.speed);
         }
-        if (UnityEngine.Input.GetButton("d"))
+        if (Input.GetButton("d"))
         {
-            this.transform.Translate(UnityEngine.Vector3.right * this.speed);
+            this.transform.Translate(Vector3.right * this.speed);
         }
     }
 
     public virtual void OnGUI()
     {
         GUI.skin = this.myskin;
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect(0, 0, 75, 25), "Start"))
+        if (GUI.Button(new Rect(0, 0, 75, 25), "Start"))
         {
-            UnityEngine.Object.Instantiate(this.spieler, this.sp.position, UnityEngine.Quaternion.identity);
+            UnityEngine.Object.Instantiate(this.spieler, this.sp.position, Quaternion.identity);
             newLeader.go = true;
             UnityEngine.Object.Destroy(this.gameObject);
         }

@@ -5,24 +5,24 @@ using Boo.Lang;
 using Boo.Lang.Runtime;
 
 [Serializable]
-public class newKi : UnityEngine.MonoBehaviour
+public class newKi : MonoBehaviour
 {
-    public UnityEngine.Transform target;
+    public Transform target;
 
     public bool freundlich;
 
-    public UnityEngine.Transform[] wps;
+    public Transform[] wps;
 
     public Int32 maxwps;
 
-    public UnityEngine.Transform curwp;
+    public Transform curwp;
 
     public Single speed;
 
     [NonSerialized]
     Int32 wpnr;
 
-    public UnityEngine.Transform shot;
+    public Transform shot;
 
     [NonSerialized]
     Single nextshot;
@@ -36,41 +36,41 @@ public class newKi : UnityEngine.MonoBehaviour
 
     public bool schleife;
 
-    public UnityEngine.Transform sp;
+    public Transform sp;
 
-    public UnityEngine.Transform explo;
+    public Transform explo;
 
     [NonSerialized]
     bool tot;
 
-    public UnityEngine.Transform waffe;
+    public Transform waffe;
 
-    public UnityEngine.Transform spwaffe;
+    public Transform spwaffe;
 
-    public UnityEngine.Transform weg;
+    public Transform weg;
 
     [NonSerialized]
     Single droppnr;
 
-    public UnityEngine.Transform[] drop;
+    public Transform[] drop;
 
     [NonSerialized]
     bool addedscore;
 
     public bool binheli;
 
-    public UnityEngine.Transform dieexplo;
+    public Transform dieexplo;
 
     [NonSerialized]
     Int32 binnr;
 
     bool fight;
 
-    public UnityEngine.AudioClip shot1;
+    public AudioClip shot1;
 
-    public UnityEngine.AudioClip shot2;
+    public AudioClip shot2;
 
-    public UnityEngine.AudioClip boom;
+    public AudioClip boom;
 
     public newKi()
     {
@@ -259,9 +259,9 @@ public class newKi : UnityEngine.MonoBehaviour
         {
             if (!this.fight)
             {
-                if (Physics.Linecast(this.transform.position, this.target.position, 1) || !(UnityEngine.Vector3.Distance(this.transform.position, this.target.position) <= 40))
+                if (Physics.Linecast(this.transform.position, this.target.position, 1) || !(Vector3.Distance(this.transform.position, this.target.position) <= 40))
                 {
-                    if (!(UnityEngine.Vector3.Distance(this.transform.position, this.curwp.position) >= 2))
+                    if (!(Vector3.Distance(this.transform.position, this.curwp.position) >= 2))
                     {
                         if (this.wpnr + 1 <= this.maxwps)
                         {
@@ -274,10 +274,10 @@ public class newKi : UnityEngine.MonoBehaviour
                             this.curwp = this.wps[this.wpnr];
                         }
                     }
-                    if (!(UnityEngine.Vector3.Distance(this.transform.position, this.curwp.position) < 2))
+                    if (!(Vector3.Distance(this.transform.position, this.curwp.position) < 2))
                     {
                         this.transform.LookAt(this.curwp);
-                        this.transform.Translate(UnityEngine.Vector3.forward * this.speed);
+                        this.transform.Translate(Vector3.forward * this.speed);
                         this.animation.Play("Walk");
                         if (!binheli)
                         {
