@@ -9,7 +9,7 @@ public class Player : MonoBehaviour
 
     Rect optionswindow = new Rect(Screen.width/4,Screen.height/4,Screen.width/2,Screen.height/3);
 	Rect invwindow= new Rect(Screen.width/4,Screen.height/4,Screen.width/2,Screen.height/3);
-	Rect menuewidown= new Rect(0,Screen.height/4,Screen.width/4,150);
+	Rect menuewindow= new Rect(0,Screen.height/4,Screen.width/4,150);
 
 	public Texture2D inventarypicture;
 	public Texture2D sleeppicture;
@@ -46,7 +46,7 @@ public class Player : MonoBehaviour
 
 	float nextbattary;
 	float lastrun;
-	float lastrun1;
+	float lastrecover;
 
 	public static int numberofitems;
 	public static int leftnr;
@@ -203,9 +203,9 @@ public class Player : MonoBehaviour
 		}
 		else {
 			if (ausdauer < 100) {
-				if (Time.time > lastrun1 + .2f) {
+				if (Time.time > lastrecover + .2f) {
 					ausdauer += .3f;
-					lastrun1 = Time.time;
+					lastrecover = Time.time;
 				}
 			}
 			else
@@ -362,7 +362,7 @@ public class Player : MonoBehaviour
 			optionswindow = GUI.Window(0, optionswindow,DoOptionsWindow,"Options");
 		
 		if(menue)
-			menuewidown = GUI.Window(2, menuewidown,DoMenueWindow,"Menue");
+			menuewindow = GUI.Window(2, menuewindow,DoMenueWindow,"Menue");
 		
 		GUI.depth=1;
 		if(showinventary)

@@ -129,10 +129,10 @@ public class Playercam : MonoBehaviour
     {
         if (this.networkView.isMine)
         {
-            object base1 = Network.Instantiate(this.@base, new Vector3(startedpos.x, 0, startedpos.z), Quaternion.identity, 0);
-            UnityRuntimeServices.Invoke(base1, "SendMessage", new object[] { "Applyid", Playercam.iam, SendMessageOptions.DontRequireReceiver }, typeof(MonoBehaviour));
-            UnityRuntimeServices.Invoke(base1, "SendMessage", new object[] { "Applycam", this.camera, SendMessageOptions.DontRequireReceiver }, typeof(MonoBehaviour));
-            UnityRuntimeServices.Invoke(base1, "SendMessage", new object[] { "Applymybase", this.transform, SendMessageOptions.DontRequireReceiver }, typeof(MonoBehaviour));
+            object mybase = Network.Instantiate(this.@base, new Vector3(startedpos.x, 0, startedpos.z), Quaternion.identity, 0);
+            UnityRuntimeServices.Invoke(mybase, "SendMessage", new object[] { "Applyid", Playercam.iam, SendMessageOptions.DontRequireReceiver }, typeof(MonoBehaviour));
+            UnityRuntimeServices.Invoke(mybase, "SendMessage", new object[] { "Applycam", this.camera, SendMessageOptions.DontRequireReceiver }, typeof(MonoBehaviour));
+            UnityRuntimeServices.Invoke(mybase, "SendMessage", new object[] { "Applymybase", this.transform, SendMessageOptions.DontRequireReceiver }, typeof(MonoBehaviour));
         }
     }
 

@@ -32,7 +32,7 @@ public class newKi : MonoBehaviour
     public Int32 Leben;
 
     [NonSerialized]
-    Transform ph;
+    Transform placeholder;
 
     public bool schleife;
 
@@ -134,7 +134,7 @@ public class newKi : MonoBehaviour
 
     public virtual void Start()
     {
-        this.ph = GameObject.FindWithTag("EditorOnly").transform;
+        this.placeholder = GameObject.FindWithTag("EditorOnly").transform;
         if (Application.loadedLevelName == "Highscorelvl")
         {
             this.wps = new Transform[6];
@@ -249,11 +249,11 @@ public class newKi : MonoBehaviour
         }
         if (this.target == null)
         {
-            this.target = this.ph;
+            this.target = this.placeholder;
         }
         if (this.target.tag == "Untagged")
         {
-            this.target = this.ph;
+            this.target = this.placeholder;
         }
         if (!this.tot)
         {
